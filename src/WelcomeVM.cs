@@ -1,0 +1,99 @@
+using Microsoft.Win32;
+using HP.SupportFramework.Common.Utilities;
+using TelteVel.Models;
+using HP.SupportFramework.UI.ViewModel;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Controls;
+using System;
+using HP.SupportFramework.UI.Navigation;
+using System.Management;
+using System.Runtime.ConstrainedExecution;
+using Microsoft.Win32.SafeHandles;
+
+namespace TelteVel.ViewModels
+{
+    public class WelcomeVM : HP.SupportFramework.UI.ViewModel.ViewModelBase
+    {
+        public ICommand NextCommand { get; set; }
+
+        /// <summary>
+        /// Per-user registry key under HKCU holding the "welcome" preference.
+        /// </summary>
+        private string _keyName = ("Software\\" + CommonUtils.GetHPPath() + "\\HPSF\\" + CommonUtils.AppName);
+
+        /// <summary>
+        /// The registry stores "welcome" meaning show the page, so this property is its inverse. A
+        /// missing key or value means the page is shown.
+        /// </summary>
+        public bool IsHideWelcome
+        {
+            get
+            {
+                try
+                {
+                    RegistryKey rKey = Registry.CurrentUser.OpenSubKey(_keyName);
+                    if (rKey == null)
+                        return false;
+                    return !Convert.ToBoolean(rKey.GetValue("welcome", "True"));
+                }
+                catch (Exception e)
+                {
+                    if (DebugLog.IsDebug)
+                        DebugLog.LogDebugMessage("Exception in get IsHideWelcome: " + e.Message);
+                }
+
+                return false;
+            }
+            set
+            {
+                try
+                {
+                    RegistryKey rKey = Registry.CurrentUser.OpenSubKey(_keyName, true);
+                    if (rKey == null)
+                        rKey = Registry.CurrentUser.CreateSubKey(_keyName);
+
+                    // Stored inverted; the value is written as a boolean object, and the getter
+                    // reads it back with Convert.ToBoolean.
+                    rKey.SetValue("welcome", !value);
+                }
+                catch (Exception e)
+                {
+                    if (DebugLog.IsDebug)
+                        DebugLog.LogDebugMessage("Exception in set IsHideWelcome: " + e.Message);
+                }
+            }
+        }
+
+        public Visibility VirtualAgentEnabled
+        {
+            get
+            {
+                if (!CommonUtils.IsVirtulAgentSupported())
+                    return Visibility.Collapsed;
+                return Visibility.Visible;
+            }
+        }
+
+        public WelcomeVM()
+        {
+            NextCommand = new RelayCommand(new Action<object>(HandleNext));
+        }
+
+        private void HandleNext(object sender)
+        {
+            try
+            {
+                // The overlay is hidden before navigating, so it does not stay over the test page.
+                Navigator.SetOverlayVisibility(false);
+                Navigator.NavigateToUserControl((UserControl)CommonUtils.GetTestRunningPage());
+            }
+            catch (Exception e)
+            {
+                if (DebugLog.IsDebug)
+                    DebugLog.LogDebugMessage("Exception in HandleSave(): " + e.Message);
+            }
+        }
+    }
+
+}
