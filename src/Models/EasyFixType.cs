@@ -1,0 +1,8 @@
+namespace TelteVel.Models
+{
+    public enum EasyFixType
+    {
+        AudioPlayerDiagnostic,
+        AudioRecorderDiagnostic
+    }
+}
