@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace TelteVel.Views
+{
+    public partial class TestRunningPage : UserControl
+    {
+        public TestRunningPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
