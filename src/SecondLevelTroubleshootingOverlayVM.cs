@@ -418,7 +418,16 @@ namespace TelteVel.ViewModels
                     // returns.
                     Task.Run(() => ActivateDriverUpdateTimer(cancellationToken));
 
-                    success = new AudioDeviceDriver().UpdateDriver();
+                    try
+                    {
+                        success = new AudioDeviceDriver().UpdateDriver();
+                    }
+                    catch (Exception e)
+                    {
+                        // A driver update that throws is a failed update: success stays false.
+                        if (DebugLog.IsDebug)
+                            DebugLog.LogDebugMessage("Exception on UpdateDriver() => " + e.Message);
+                    }
                     
                     cancellationTokenSource.Cancel();
 
