@@ -32,10 +32,12 @@ namespace TelteVel.ViewModels
             {
                 try
                 {
-                    RegistryKey rKey = Registry.CurrentUser.OpenSubKey(_keyName);
-                    if (rKey == null)
-                        return false;
-                    return !Convert.ToBoolean(rKey.GetValue("welcome", "True"));
+                    using (RegistryKey rKey = Registry.CurrentUser.OpenSubKey(_keyName))
+                    {
+                        if (rKey == null)
+                            return false;
+                        return !Convert.ToBoolean(rKey.GetValue("welcome", "True"));
+                    }
                 }
                 catch (Exception e)
                 {
@@ -55,7 +57,8 @@ namespace TelteVel.ViewModels
 
                     // Stored inverted; the value is written as a boolean object, and the getter
                     // reads it back with Convert.ToBoolean.
-                    rKey.SetValue("welcome", !value);
+                    using (rKey)
+                        rKey.SetValue("welcome", !value);
                 }
                 catch (Exception e)
                 {
