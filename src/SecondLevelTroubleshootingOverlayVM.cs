@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using System.Runtime.ConstrainedExecution;
-using Microsoft.Win32.SafeHandles;
 using HP.SupportFramework.Common.Utilities;
 using TelteVel.Models;
 using HP.SupportFramework.UI.ViewModel;
 using System.Windows;
-using System.Windows.Controls;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;

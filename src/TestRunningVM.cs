@@ -1,7 +1,5 @@
 using System;
-using System.Runtime.ConstrainedExecution;
 using System.ComponentModel;
-using Microsoft.Win32.SafeHandles;
 using HP.SupportFramework.Common.Utilities;
 using TelteVel.Models;
 using HP.SupportFramework.UI.ViewModel;

@@ -1,15 +1,11 @@
 using Microsoft.Win32;
 using HP.SupportFramework.Common.Utilities;
-using TelteVel.Models;
 using HP.SupportFramework.UI.ViewModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System;
 using HP.SupportFramework.UI.Navigation;
-using System.Management;
-using System.Runtime.ConstrainedExecution;
-using Microsoft.Win32.SafeHandles;
 
 namespace TelteVel.ViewModels
 {
