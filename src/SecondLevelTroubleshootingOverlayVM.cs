@@ -17,7 +17,7 @@ namespace TelteVel.ViewModels
     /// is solved, and on "No" diagnoses the next output device, updates the driver or opens the
     /// virtual agent.
     /// </summary>
-    public class SecondLevelTroubleshootingOverlayVM : HP.SupportFramework.UI.ViewModel.ViewModelBase
+    public class SecondLevelTroubleshootingOverlayVM : ViewModelBase
     {
 
         private EasyFixDiagnosticResults _easyFixDiagnosticResults;
@@ -36,12 +36,12 @@ namespace TelteVel.ViewModels
 
         public SecondLevelTroubleshootingOverlayVM()
         {
-            this.CloseCommand = new RelayCommand(new System.Action<object>(this.HandleCloseCommand));
-            this.AudioPlayerTestCommand = new RelayCommand(new System.Action<object>(this.HandleAudioPlayerTestCommand));
-            this.RadioButtonYesClickCommand = new RelayCommand(new System.Action<object>(this.HandleRadioButtonYesClickCommand));
-            this.RadioButtonNoClickCommand = new RelayCommand(new Action<object>(this.HandleRadioButtonNoClickCommand));
-            this.OpenVirtualAgentCommand = new RelayCommand(new Action<object>(HandleOpenVirtualAgentCommand));
-            this.ContactHPCommand = new RelayCommand(new Action<object>(HandleContactHPCommand));
+            CloseCommand = new RelayCommand(HandleCloseCommand);
+            AudioPlayerTestCommand = new RelayCommand(HandleAudioPlayerTestCommand);
+            RadioButtonYesClickCommand = new RelayCommand(HandleRadioButtonYesClickCommand);
+            RadioButtonNoClickCommand = new RelayCommand(HandleRadioButtonNoClickCommand);
+            OpenVirtualAgentCommand = new RelayCommand(HandleOpenVirtualAgentCommand);
+            ContactHPCommand = new RelayCommand(HandleContactHPCommand);
             
             _easyFixDiagnosticResults = new EasyFixDiagnosticResults();
 
@@ -80,7 +80,7 @@ namespace TelteVel.ViewModels
 
                 // The player is kept in a static field so that Close can stop an animation that is
                 // still running.
-                _gifPlayer = CommonUtils.AnimateTestSound(param, _gifFilename, 168, new EventHandler(EnableControlsCallback));
+                _gifPlayer = CommonUtils.AnimateTestSound(param, _gifFilename, 168, EnableControlsCallback);
                 CommonUtils.ReportingAgent.AddTracking((int)ReportActionCodes.AUDIO_PLAYER_SECOND_LEVEL_SPEAKER_TEST_INVOKED);
             }
             catch (Exception e)
@@ -173,7 +173,7 @@ namespace TelteVel.ViewModels
                     OtherDevicesDiagnosticFinished = Visibility.Collapsed;
 
                     CommonUtils.ReportingAgent.AddTracking((int)ReportActionCodes.THIRD_LEVEL_AUDIO_PLAYER_BEFORE_LAUNCHING_VIRTUAL_AGENT_FIRST_LOAD);
-                    CommonUtils.LaunchVirtualAgent(new EventHandler(OnAfterVirtualAgentLoadedCallback));
+                    CommonUtils.LaunchVirtualAgent(OnAfterVirtualAgentLoadedCallback);
 
                     // The virtual agent button is shown 5 seconds after launch whether or not the
                     // agent has finished loading.
@@ -195,7 +195,7 @@ namespace TelteVel.ViewModels
                 {
                     try
                     {
-                        CommonUtils.LaunchVirtualAgent(new EventHandler(OnAfterVirtualAgentLoadedCallback));
+                        CommonUtils.LaunchVirtualAgent(OnAfterVirtualAgentLoadedCallback);
                         CommonUtils.ReportingAgent.AddTracking((int)ReportActionCodes.AUDIO_PLAYER_SECOND_LEVEL_PROBLEM_SOLVED_NO_LAUNCH_VIRTUAL_AGENT);
                     }
                     catch (Exception e)
@@ -513,7 +513,7 @@ namespace TelteVel.ViewModels
                 catch (Exception e)
                 {
                     if (DebugLog.IsDebug)
-                        DebugLog.LogDebugMessage("Exception on Overlay AudioPlayerEasyFixDiagnosticResults() => " + e.Message);;
+                        DebugLog.LogDebugMessage("Exception on Overlay AudioPlayerEasyFixDiagnosticResults() => " + e.Message);
                 }
 
                 return result;

@@ -14,7 +14,7 @@ namespace TelteVel.ViewModels
     /// View model for the page shown while the first diagnostic runs. It starts the scan and moves
     /// on to the results page when the scan ends.
     /// </summary>
-    public class TestRunningVM : HP.SupportFramework.UI.ViewModel.ViewModelBase
+    public class TestRunningVM : ViewModelBase
     {
         DispatcherTimer testTimer = new DispatcherTimer();
 
@@ -30,7 +30,7 @@ namespace TelteVel.ViewModels
                 // A 1 ms one-shot timer delays the scan until the dispatcher has processed the
                 // constructor, so the page is shown before the work begins.
                 testTimer.Interval = new TimeSpan(0, 0, 0, 0, 1);
-                testTimer.Tick += new EventHandler(OnTestTimer);
+                testTimer.Tick += OnTestTimer;
 
                 // The timer does not start in the designer, so opening the view in the XAML
                 // designer never runs the scan.
@@ -50,9 +50,9 @@ namespace TelteVel.ViewModels
             testTimer.Stop();
 
             BackgroundWorker audioCheckRunner = new BackgroundWorker();
-            audioCheckRunner.DoWork += new DoWorkEventHandler(runAudioCheck);
+            audioCheckRunner.DoWork += runAudioCheck;
             audioCheckRunner.WorkerReportsProgress = true;
-            audioCheckRunner.RunWorkerCompleted += new RunWorkerCompletedEventHandler(audioCheckRunner_RunWorkerCompleted);
+            audioCheckRunner.RunWorkerCompleted += audioCheckRunner_RunWorkerCompleted;
             audioCheckRunner.RunWorkerAsync();
         }
 

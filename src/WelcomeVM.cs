@@ -9,14 +9,14 @@ using HP.SupportFramework.UI.Navigation;
 
 namespace TelteVel.ViewModels
 {
-    public class WelcomeVM : HP.SupportFramework.UI.ViewModel.ViewModelBase
+    public class WelcomeVM : ViewModelBase
     {
         public ICommand NextCommand { get; set; }
 
         /// <summary>
         /// Per-user registry key under HKCU holding the "welcome" preference.
         /// </summary>
-        private string _keyName = ("Software\\" + CommonUtils.GetHPPath() + "\\HPSF\\" + CommonUtils.AppName);
+        private string _keyName = "Software\\" + CommonUtils.GetHPPath() + "\\HPSF\\" + CommonUtils.AppName;
 
         /// <summary>
         /// The registry stores "welcome" meaning show the page, so this property is its inverse. A
@@ -76,7 +76,7 @@ namespace TelteVel.ViewModels
 
         public WelcomeVM()
         {
-            NextCommand = new RelayCommand(new Action<object>(HandleNext));
+            NextCommand = new RelayCommand(HandleNext);
         }
 
         private void HandleNext(object sender)
