@@ -569,10 +569,10 @@ namespace TelteVel.ViewModels
         /// Exactly one of the out values is non-null on a normal return: either the accumulated
         /// results or a one-item error list. Both stay null only if an exception is caught.
         /// </summary>
-        private void GetCheckResults(out EasyFixDiagnosticResults diagnosticResults, out List<EasyFixDiagnosticResult> hasResultErrors)
+        private void GetCheckResults(out EasyFixDiagnosticResults diagnosticResults, out List<EasyFixDiagnosticResult> resultErrors)
         {
             diagnosticResults = null;
-            hasResultErrors = null;
+            resultErrors = null;
 
             try
             {
@@ -580,12 +580,12 @@ namespace TelteVel.ViewModels
 
                 if (diagnosticResults == null)
                 {
-                    hasResultErrors = new List<EasyFixDiagnosticResult>();
+                    resultErrors = new List<EasyFixDiagnosticResult>();
                     EasyFixDiagnosticResult error = new EasyFixDiagnosticResult();
                     error.HPInternalTaskDescription = _Error;
                     error.HPInternalStatus = _Error;
                     error.StatusColor = "Red";
-                    hasResultErrors.Add(error);
+                    resultErrors.Add(error);
                 }
             }
             catch (Exception e)
